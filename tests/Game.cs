@@ -57,6 +57,19 @@ static class Game
         return Commands.Show();
     }
 
+    /// <summary>What the game prints while the commands run.</summary>
+    public static string Printed(params string[] commands)
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { Do(commands); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    public static int Count(string name) => EngineHost.ActiveObjects().Count(g => g.name == name);
+
     public static T Find<T>() => EngineHost.ActiveObjects().SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
 
     public static GameObject Node(string path) => EngineHost.ActiveObjects().FirstOrDefault(g => PathOf(g.transform).EndsWith(path));

@@ -128,7 +128,7 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) => path = className;
 
         private void Print(string member, object[] args) =>
-            Console.WriteLine("[Android] " + path + "." + member + "(" + string.Join(", ", args ?? new object[0]) + ")");
+            Console.WriteLine("[Android] " + path + "." + member + (args == null ? "" : "(" + string.Join(", ", args) + ")"));
 
         public void Call(string methodName, params object[] args) => Print(methodName, args);
 
