@@ -417,6 +417,34 @@ public class JobTests
     }
 
     [Fact]
+    public void Request_helpers_get_post_download_and_upload()
+    {
+        Game.Reset();
+        var r = new Dictionary<string, object>();
+        MyUnityWebRequest web = MyUnityWebRequest.Instance;
+        string file = Path.GetTempFileName();
+        web.myGet(Web.Url + "echo", new Dictionary<string, string> { { "a", "1" } }, (ok, text) => r["myGet"] = text);
+        web.myPost(Web.Url + "echo", new Dictionary<string, string> { { "b", "2" } }, (ok, text) => r["myPost"] = text);
+        web.Get(Web.Url + "echo", uwr => r["Get"] = uwr.downloadHandler.text);
+        web.DownloadFile(Web.Url + "png", file, uwr => r["DownloadFile"] = File.ReadAllBytes(file).Length);
+        web.GetTexture(Web.Url + "png", texture => r["GetTexture"] = texture.width);
+        web.GetAssetBundle(Web.Url + "png", bundle => r["GetAssetBundle"] = bundle != null);
+        web.GetAudioClip(Web.Url + "wav", clip => r["GetAudioClip"] = clip.length);
+        web.Post(Web.Url + "echo", new List<UnityEngine.Networking.IMultipartFormSection> { new UnityEngine.Networking.MultipartFormDataSection("c", "3") }, uwr => r["Post"] = uwr.downloadHandler.text);
+        web.UploadByPut(Web.Url + "echo", System.Text.Encoding.UTF8.GetBytes("body"), ok => r["UploadByPut"] = ok);
+        EngineHost.RunUntilIdle();
+        Assert.Equal("GET ?a=1& ", r["myGet"]);
+        Assert.Equal("POST  b=2", r["myPost"]);
+        Assert.Equal("GET  ", r["Get"]);
+        Assert.Equal(new FileInfo(AppContext.BaseDirectory + "Resources/texture/hallmain/main_button.png").Length, (long)(int)r["DownloadFile"]);
+        Assert.Equal(1, r["GetTexture"]);
+        Assert.Equal(true, r["GetAssetBundle"]);
+        Assert.Equal(0.5f, r["GetAudioClip"]);
+        Assert.Matches("^POST  .*name=c.*3", ((string)r["Post"]).Replace("\r\n", " "));
+        Assert.Equal(true, r["UploadByPut"]);
+    }
+
+    [Fact]
     public void Reload_signs_in_again_refreshes_the_data_and_reads_the_server_time()
     {
         var account = Game.Boot();
