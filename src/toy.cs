@@ -7,13 +7,13 @@ public class toy : MonoBehaviour
 {
     [SerializeField]
     private int id;
-    //1为生成出来的娃娃
-    private int type;
 
+    /// <summary>
+    /// 生成的娃娃调用时type传1
+    /// </summary>
     public void init(int id, int type = 0)
     {
         this.id = id;
-        this.type = type;
     }
 
     public int getId()
