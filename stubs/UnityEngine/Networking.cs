@@ -109,7 +109,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public long responseCode { get; private set; }
-        public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
 
@@ -154,13 +153,11 @@ namespace UnityEngine.Networking
                 HttpResponseMessage response = await client.SendAsync(request);
                 responseCode = (long)response.StatusCode;
                 byte[] body = await response.Content.ReadAsByteArrayAsync();
-                if (isHttpError) error = "HTTP/1.1 " + responseCode;
                 downloadHandler?.Receive(body);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 isNetworkError = true;
-                error = e.Message;
             }
         }
 

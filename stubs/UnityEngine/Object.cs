@@ -199,7 +199,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time);
     }
 
-    public sealed class Transform : Component, IEnumerable
+    public sealed class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -217,7 +217,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -229,8 +228,6 @@ namespace UnityEngine
             else newParent.children.Add(this);
             if (worldPositionStays) position = world;
         }
-
-        public Transform GetChild(int index) => children[index];
 
         public Transform Find(string path)
         {
@@ -245,7 +242,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => MoveSibling(0);
         public void SetAsLastSibling() => MoveSibling(int.MaxValue);
-        public int GetSiblingIndex() => parentTransform?.children.IndexOf(this) ?? 0;
 
         private void MoveSibling(int index)
         {
@@ -259,7 +255,5 @@ namespace UnityEngine
             this.position = position;
             this.rotation = rotation;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 }
