@@ -67,11 +67,6 @@ namespace GameServer
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public Account Find(string device)
-        {
-            lock (Accounts) return Accounts.TryGetValue(device, out Account a) ? a : null;
-        }
-
         void Serve()
         {
             while (listener.IsListening)
