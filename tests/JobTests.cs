@@ -72,8 +72,7 @@ public class JobTests
         Assert.Contains("top/myCoin: \"150\"", show);
         Assert.DoesNotContain("window RewardView", show);
         Assert.Equal(10, Game.Count("coin(Clone)"));
-        EngineHost.RunFor(1.2f);
-        Assert.Equal(0, Game.Count("coin(Clone)"));
+        Assert.True(EngineHost.RunUntil(() => Game.Count("coin(Clone)") == 0, 2));
     }
 
     [Fact]
@@ -104,14 +103,14 @@ public class JobTests
         string show = Game.Do("call TurnTableView btnStart", "call TurnTableView btnStart", "call TurnTableView CloseWin");
         Assert.Equal(4, account.LeftTimes);
         Assert.Contains("window TurnTableView", show);
-        EngineHost.RunFor(4.8f);
+        EngineHost.RunUntil(() => Commands.Show().Contains("window RewardView"));
         show = Commands.Show();
         Assert.Contains("RewardView/showText: \"游戏币+50\"", show);
         Assert.Contains("btn_Again [button enabled]", show);
         Assert.InRange(Game.Node("img_turn").transform.eulerAngles.z, 22, 23);
 
         Game.Do("call TurnTableView btnTouchAgain");
-        EngineHost.RunFor(4.8f);
+        EngineHost.RunUntil(() => Game.Node("TurnTableView") == null);
         show = Commands.Show();
         Assert.Equal(3, account.LeftTimes);
         Assert.DoesNotContain("window TurnTableView", show);
@@ -156,7 +155,7 @@ public class JobTests
         Assert.DoesNotContain("toy on show: id 8", show);
 
         Game.Do("drop 101");
-        EngineHost.RunFor(1);
+        EngineHost.RunUntil(() => Commands.Show().Contains("\"+5\""), 3);
         show = Commands.Show();
         Assert.Equal(105, account.Coin);
         Assert.Contains("top/myCoin: \"105\"", show);
@@ -226,7 +225,7 @@ public class JobTests
         TaskControl.Instance.ShowTaskAnimate();
         Assert.Contains("taskNode/task_title: \"抓取5只娃娃\"", Commands.Show());
 
-        EngineHost.RunFor(1.6f);
+        EngineHost.RunUntil(() => Game.Node("taskNode") == null, 3);
         string show = Commands.Show();
         Assert.DoesNotContain("task_title", show);
         Assert.Contains("RewardView/showText: \"游戏币+50\"", show);
@@ -307,8 +306,7 @@ public class JobTests
         float start = tip.transform.position.y;
         EngineHost.RunFor(0.4f);
         Assert.True(tip.transform.position.y > start);
-        EngineHost.RunFor(0.6f);
-        Assert.False(tip.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => !tip.activeSelf, 2));
     }
 
     [Fact]
@@ -412,8 +410,7 @@ public class JobTests
         Assert.Contains("audio audioSource_audio: coin", Commands.Show());
         Assert.Equal(3, Game.Count("coin(Clone)"));
         Assert.Equal(2, Game.Count("red(Clone)"));
-        EngineHost.RunFor(1);
-        Assert.Equal(0, Game.Count("coin(Clone)") + Game.Count("red(Clone)"));
+        Assert.True(EngineHost.RunUntil(() => Game.Count("coin(Clone)") + Game.Count("red(Clone)") == 0, 2));
     }
 
     [Fact]

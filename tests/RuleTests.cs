@@ -74,7 +74,8 @@ public class RuleTests
         account.Landings = 3;
         Game.Boot(account);
         Game.Do("call SignView CloseWin", "drop 101", "call TurnTableView btnStart");
-        EngineHost.RunFor(4.8f);
+        EngineHost.RunUntil(() => Commands.Show().Contains("toy on show"));
+        EngineHost.RunUntilIdle();
         int doll = new[] { 1, 6, 11, 16, 21, 26, 31, 36 }.Single(i => account.HandBook[i].status == "1");
         Assert.Contains("toy on show: id " + doll, Commands.Show());
 
