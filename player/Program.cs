@@ -36,7 +36,7 @@ public static class Program
         while (true)
         {
             EngineHost.Frame();
-            quiet = UnityWebRequest.InFlight == 0 ? quiet + 1 : 0;
+            quiet = UnityWebRequest.InFlight == 0 && !EngineHost.LoadPending ? quiet + 1 : 0;
             if (Time.time < resume || quiet < 4) continue;
             if (!lines.TryTake(out string command))
             {

@@ -60,6 +60,9 @@ namespace UnityEngine
         public static string SceneName { get; private set; }
         public static IEnumerable<GameObject> Roots => roots.ToList();
 
+        /// <summary>True while a scene load that is allowed to activate has not activated yet.</summary>
+        public static bool LoadPending => loads.Any(op => op.allowSceneActivation);
+
         public static void RegisterScene(string name, Action build) => builders[name] = build;
 
         /// <summary>Loads a scene at once: the current scene's objects are destroyed, then its builder runs.</summary>
