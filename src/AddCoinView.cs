@@ -46,6 +46,7 @@ public class AddCoinView:BasePop
         // Only a reply code of 1 raises the local coin total, by the same WatchAddCoin amount sent
         // to the server, and refreshes the user info.
         NetControl.Instance.UpdataUserInfo("coin", NetModel.Instance.WatchAddCoin, true, (bool isOver, string data) => {
+            if (!isOver) return;
             Basedata jsonObject = JsonConvert.DeserializeObject<Basedata>(data);
             int code = int.Parse(jsonObject.code);
             int number;

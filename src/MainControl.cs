@@ -7,7 +7,7 @@ public class MainControl : MonoBehaviour
         get {
             if (null == _instance)
             {
-                _instance = new MainControl();
+                _instance = new GameObject("MainControl").AddComponent<MainControl>();
             }
             return _instance; 
         }

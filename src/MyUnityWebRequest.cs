@@ -246,8 +246,8 @@ public class MyUnityWebRequest : MonoBehaviour
     IEnumerator _GetAssetBundle(string url, System.Action<AssetBundle> actionResult)
     {
         UnityWebRequest www = new UnityWebRequest(url);
-        // uint.MaxValue is passed as the CRC argument of the bundle handler.
-        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, uint.MaxValue);
+        // A CRC of 0 turns the bundle's checksum check off.
+        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, 0);
         www.downloadHandler = handler;
         yield return www.SendWebRequest();
         AssetBundle assetbundle = null;

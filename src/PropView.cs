@@ -85,8 +85,8 @@ public class PropView : BasePop
 
     /// <summary>
     /// Weighted pick that draws a number from 1 to total and returns the first index whose running
-    /// sum is greater than the draw. Example: with rate {30,30} and total 60, a draw of 29 gives 0
-    /// and a draw of 30 gives 1. A draw equal to the full sum falls through to 0.
+    /// sum reaches the draw. Example: with rate {30,30} and total 60, a draw of 30 gives 0
+    /// and a draw of 31 gives 1. A draw above the full sum falls through to 0.
     /// </summary>
     private int rand(int[] rate, int total)
     {
@@ -95,7 +95,7 @@ public class PropView : BasePop
         for (var i = 0; i < rate.Length; i++)
         {
             totalPro += rate[i];
-            if (num < totalPro)
+            if (num <= totalPro)
             {
                 return i;
             }

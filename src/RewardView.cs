@@ -88,6 +88,7 @@ public class RewardView : BasePop
 
             (bool isOver, string data) =>
             {
+                if (!isOver) return;
                 Basedata _data = JsonConvert.DeserializeObject<Basedata>(data);
               
                 int n1 = int.Parse(_data.code);

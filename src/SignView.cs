@@ -136,6 +136,7 @@ public class SignView : BasePop
 
             (bool isOver1, string data1) =>
             {
+                if (!isOver1) return;
                 
 
 

@@ -208,9 +208,9 @@ public class TaskControl
             {
                 if (GetDayTaskList.Instance.data[i].id ==id)
                 {
-                    strArray.Add(GetAchieveTaskList.Instance.data.task_list[i].reward_type);
-                    strArray.Add(GetAchieveTaskList.Instance.data.task_list[i].reward);
-                    strArray.Add(GetAchieveTaskList.Instance.data.task_list[i].detail);
+                    strArray.Add(GetDayTaskList.Instance.data[i].reward_type);
+                    strArray.Add(GetDayTaskList.Instance.data[i].reward_count);
+                    strArray.Add(GetDayTaskList.Instance.data[i].detail);
                 }
             }
         }

@@ -141,9 +141,14 @@ public class TurnTableView : BasePop
               else
               {
                   Debug.Log("GetWxTokenInfo数据出错");
+                  ChangeCanTouch();
 
               }
 
+          }
+          else
+          {
+              ChangeCanTouch();
           }
       });
 
@@ -334,9 +339,14 @@ public class TurnTableView : BasePop
         else
         {
             Debug.Log("GetWxTokenInfo数据出错");
+            ChangeCanTouch();
 
         }
 
+    }
+    else
+    {
+        ChangeCanTouch();
     }
 });
 

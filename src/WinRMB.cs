@@ -102,7 +102,8 @@ public class WinRMB : BasePop
                 
             }
             else {
-                List_daytypr.Remove(i);
+                // 去掉这一档的天数：前面已关闭的档位已去掉，所以它现在排在第arr1.Count位
+                List_daytypr.RemoveAt(arr1.Count);
             }
         }
         dayList = List_daytypr;
@@ -183,7 +184,6 @@ public class WinRMB : BasePop
 
         }
         
-        dayTag = 44;
         // flagHandle sets the day range 1..flagHandle in which the doll goals are hidden. Example:
         // the 10-day tier uses 6, so dayTag 4 hides the goals and dayTag 7 shows them.
         int flagHandle = 0;

@@ -53,7 +53,7 @@ public class WinRandBox : BasePop
     }
 
     /// <summary>
-    /// Same weighted pick as PropView.rand. A draw equal to the full sum returns 0.
+    /// Same weighted pick as PropView.rand. A draw above the full sum returns 0.
     /// </summary>
     private int rand(int[] rate, int total)
     {
@@ -62,7 +62,7 @@ public class WinRandBox : BasePop
         for (var i = 0; i < rate.Length; i++)
         {
             totalPro += rate[i];
-            if (num < totalPro)
+            if (num <= totalPro)
             {
                 return i;
             }
@@ -77,14 +77,13 @@ public class WinRandBox : BasePop
     {
         // The box window closes first, so its callback runs before any reward window opens.
         CloseWin();
-        // The weights add up to the 200 passed below. Draws give: 1–29 → 0, 30–59 → 1, 60–64 → 2,
-        // 65–69 → 3, 70–99 → 4, 100–149 → 5, 150–199 → 6.
+        // The weights add up to the 200 passed below. Draws give: 1–30 → 0, 31–60 → 1, 61–65 → 2,
+        // 66–70 → 3, 71–100 → 4, 101–150 → 5, 151–200 → 6.
         int[] rate = new[] { 30, 30, 5, 5, 30, 50, 50 };
         int gailv = rand(rate, 200);
         // Integer Range excludes the upper bound, so s is 0–7. It indexes both prefabWa and the
         // eight-entry id tables.
         int s = UnityEngine.Random.Range(0, 8);
-        gailv = 5;
         switch (gailv)
         {
 
@@ -130,6 +129,7 @@ public class WinRandBox : BasePop
                 //显示获得金币
                 NetControl.Instance.UpdataUserInfo("coin", 20, true, (bool isOver, string data) =>
                 {
+                    if (!isOver) return;
                     Basedata getCodeData = JsonConvert.DeserializeObject<Basedata>(data);
                     int errorCode = int.Parse(getCodeData.code);
                     int.TryParse(getCodeData.code, out int codeInt);
@@ -202,6 +202,7 @@ public class WinRandBox : BasePop
         // only when the reply code is 1.
         NetControl.Instance.UpdataUserInfo("coin", NetModel.Instance.WatchAddCoin, true, (bool isOver, string data) =>
         {
+            if (!isOver) return;
             Basedata getCodeData = JsonConvert.DeserializeObject<Basedata>(data);
             int errorCode = int.Parse(getCodeData.code);
             int.TryParse(getCodeData.code, out int codeInt);

@@ -98,6 +98,7 @@ public class floorCollider : MonoBehaviour
               // The local coin count is raised only after the server accepts the +5.
               Assets.script.network.NetControl.Instance.UpdataUserInfo("coin",5f,true, (bool isOver, string data) =>
             {
+                if (!isOver) return;
                 var tempData = Newtonsoft.Json.JsonConvert.DeserializeObject<Basedata>(data);
                 var tempCode = int.Parse(tempData.code);
                 int tempint;
@@ -162,7 +163,7 @@ public class floorCollider : MonoBehaviour
 
     /// <summary>
     /// Weighted index pick. elem is drawn from 1 to total inclusive, and the first index whose
-    /// running sum exceeds elem wins. If none exceeds it, the result is 0.
+    /// running sum reaches elem wins. If none reaches it, the result is 0.
     /// </summary>
     private int rand(int[] rate, int total)
     {
@@ -171,7 +172,7 @@ public class floorCollider : MonoBehaviour
         for (int i = 0; i < rate.Length; i++)
         {
             count += rate[i];
-            if (elem < count)
+            if (elem <= count)
             {
                 return i;
             }

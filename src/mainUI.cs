@@ -118,6 +118,7 @@ public class mainUI : MonoBehaviour
         {
             PlayerPrefs.SetString("today", GetSignList.Instance.day);
             PlayerPrefs.SetInt("online_count", 0);
+            NetModel.Instance.Online_count = 0;
             NetModel.Instance.Online_timecount = NetModel.Instance.online_timegab;
             PlayerPrefs.SetInt("online_timecount", NetModel.Instance.online_timegab);
         }
@@ -295,7 +296,7 @@ public class mainUI : MonoBehaviour
                      GetSignList.Instance.day = serverdata.day;
                     // This is the same day-index rule as in Start. day "1" reads data[0], so day
                     // must be from 1 to data.Length.
-                    if (GetSignList.Instance.data[int.Parse(serverdata.day)-1].state == "0")
+                    if (GetSignList.Instance.data[int.Parse(serverdata.day)-1].state == "0" && !NetModel.Instance.IsHideRed)
                     {
                         
 
@@ -307,6 +308,7 @@ public class mainUI : MonoBehaviour
                     {
                         PlayerPrefs.SetString("today", serverdata.day);
                         PlayerPrefs.SetInt("online_count", 0);
+                        NetModel.Instance.Online_count = 0;
                         NetModel.Instance.Online_timecount = NetModel.Instance.online_timegab;
                         PlayerPrefs.SetInt("online_timecount", NetModel.Instance.online_timegab);
                     }

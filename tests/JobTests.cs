@@ -184,11 +184,18 @@ public class JobTests
     public void Random_box_opens_to_the_power_card_and_watching_credits_coins()
     {
         var account = Game.Boot();
-        string show = Game.Do("call SignView CloseWin", "drop 102", "call WinRandBox OpenBox");
+        Game.Do("call SignView CloseWin", "drop 102");
+        UnityEngine.Random.InitState(0); // draws 146: the power card
+        string show = Game.Do("call WinRandBox OpenBox");
         Assert.DoesNotContain("window WinRandBox", show);
         Assert.Contains("PropView/txt_dec: \"有了这个，没有东西能逃离我的掌心\"", show);
 
-        show = Game.Do("call PropView ContinueButton", "drop 102", "call WinRandBox WatchJlGetCoin");
+        Game.Do("call PropView ContinueButton", "drop 102");
+        UnityEngine.Random.InitState(1); // draws 50, then slot 0: the white doll, id 1
+        Assert.Contains("toy on show: id 1", Game.Do("call WinRandBox OpenBox"));
+        Assert.Equal("1", account.HandBook[1].count);
+
+        show = Game.Do("call ShowToyView CloseWin", "drop 102", "call WinRandBox WatchJlGetCoin");
         Assert.Equal(120, account.Coin);
         Assert.Contains("top/myCoin: \"120\"", show);
         Assert.DoesNotContain("window WinRandBox", show);
@@ -254,7 +261,9 @@ public class JobTests
     [Fact]
     public void Withdrawal_lists_the_amounts_colours_the_chosen_tier_and_asks_for_the_wechat_login()
     {
-        Game.Boot();
+        var account = Game.NewAccount();
+        account.SignedDays = 6;
+        Game.Boot(account);
         string show = Game.Do("call SignView CloseWin", "call mainUI showRmbView");
         Assert.Contains("item_1/item_money: \"0.3元\"", show);
         Assert.Contains("item_1/img_di", show);

@@ -83,6 +83,9 @@ public class RuleTests
         EngineHost.RunFor(1);
         Assert.Equal(3, account.Draws);
         Assert.Contains("window TurnTableView", show);
+        Assert.DoesNotContain("window TurnTableView", Game.Do("call TurnTableView CloseWin"));
+        PopControl.Instance.ShowWindowByName(PopModel.TurnTableView);
+        Assert.DoesNotContain("window TurnTableView", Game.Do("call TurnTableView btnStart", "call TurnTableView CloseWin"));
     }
 
     [Fact]
@@ -163,6 +166,7 @@ public class RuleTests
         Assert.DoesNotContain("window SignView", show);
         Assert.Equal(0, account.Landings);
         Assert.Equal("1", account.HandBook[3].count);
+        Assert.DoesNotContain("window SignView", Game.Do("call mainUI MainGeWxToken"));
     }
 
     [Fact]
@@ -170,7 +174,7 @@ public class RuleTests
     {
         var account = Game.NewAccount();
         account.SpecialStatus = new List<float> { 1, 0 };
-        account.SignedDays = 3;
+        account.SignedDays = 4;
         account.LastSign = DateTime.Today;
         Game.Boot(account);
         GetDayTaskList.Instance.data[0].pass_count = "7";
@@ -178,15 +182,18 @@ public class RuleTests
         Assert.Contains("item_1/item_money: \"0.5元\"", show);
         Assert.Contains("item_1/img_di", show);
         Assert.DoesNotContain("item_2/img_di", show);
-        Assert.Contains("item_6/item_money: \"50元\"", show);
+        Assert.DoesNotContain("item_6", show);
         Assert.Contains("btn_tixian [button disabled]", show);
-        Assert.Contains("mession_1/progess: \"3/2\"", show);
-        Assert.Contains("mession_1/img_progress (image fill=1.00)", show);
-        Assert.Contains("mession_2/img_progress (image fill=0.70)", show);
+        Assert.Contains("mession_1/mess_title: \"提现需要连续签到 <color=#FD6029>5天</color>\"", show);
+        Assert.Contains("mession_1/progess: \"4/5\"", show);
+        Assert.Contains("mession_1/img_progress (image fill=0.80)", show);
+        Assert.Contains("mession_2/img_progress (image fill=0.47)", show);
         Assert.DoesNotContain("mession_3", show);
+        Assert.DoesNotContain("mession_2", Game.Do("call WinRMB InitItem 2"));
 
-        Assert.Contains("mession_2/mess_title: \"获取15只娃娃(含5只史诗及以上)\"", Game.Do("call WinRMB InitItem 3"));
-        show = Game.Do("call WinRMB InitItem 5");
+        GetSignInfo.Instance.data.day = "32";
+        Assert.Contains("mession_2/mess_title: \"获取15只娃娃(含5只史诗及以上)\"", Game.Do("call WinRMB InitItem 2"));
+        show = Game.Do("call WinRMB InitItem 4");
         Assert.Contains("mession_2/progess: \"7/40\"", show);
         Assert.DoesNotContain("mession_3", show);
     }
@@ -215,7 +222,9 @@ public class RuleTests
         Game.Boot(account, prefs);
         Assert.Equal(2, NetModel.Instance.Online_count);
         PlayerPrefs.SetString("today", "0");
-        Game.Boot(account, prefs);
+        EngineHost.LoadScene("SampleScene");
+        EngineHost.RunUntilIdle();
+        Assert.Equal(0, NetModel.Instance.Online_count);
         Assert.Equal(0, PlayerPrefs.GetInt("online_count"));
         Assert.InRange(NetModel.Instance.Online_timecount, 59, 60);
     }
