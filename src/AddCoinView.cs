@@ -49,9 +49,7 @@ public class AddCoinView:BasePop
             if (!isOver) return;
             Basedata jsonObject = JsonConvert.DeserializeObject<Basedata>(data);
             int code = int.Parse(jsonObject.code);
-            int number;
-            int.TryParse(jsonObject.code, out number);
-            if (Convert.ToInt32(jsonObject.code) == (int)1)
+            if (code == 1)
             {
                 GetUserInfo.Instance.data.coin = (int.Parse(GetUserInfo.Instance.data.coin)+ NetModel.Instance.WatchAddCoin).ToString();
                 updateContorl.Instance.UpdateUserInfo();

@@ -170,9 +170,7 @@ public class HandBookView : BasePop
 
                     Basedata jsonObject = JsonConvert.DeserializeObject<Basedata>(data);
                     int code = int.Parse(jsonObject.code);
-                    int number;
-                    int.TryParse(jsonObject.code, out number);
-                    if (Convert.ToInt32(jsonObject.code) == (int)1)
+                    if (code == 1)
                     {
 
                         GetHandBookInfo.Instance.data[id-1].red_status = "1";

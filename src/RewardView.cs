@@ -91,15 +91,8 @@ public class RewardView : BasePop
                 if (!isOver) return;
                 Basedata _data = JsonConvert.DeserializeObject<Basedata>(data);
               
-                int n1 = int.Parse(_data.code);
-
-                int a1;
-
-                int.TryParse(_data.code, out a1);
-
-
-
-                if (System.Convert.ToInt32(_data.code) == 1)
+                int code = int.Parse(_data.code);
+                if (code == 1)
                 {
                     //赋值
                     GetUserInfo.Instance.data.coin = (int.Parse(GetUserInfo.Instance.data.coin) + coinnum) + "";

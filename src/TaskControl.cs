@@ -1,7 +1,6 @@
 using Assets.script.network;
 using DG.Tweening;
 using Newtonsoft.Json;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -140,11 +139,9 @@ public class TaskControl
                                
                                    Basedata jsonObject = JsonConvert.DeserializeObject<Basedata>(data);
                              int code = int.Parse(jsonObject.code);
-                             int number;
-                             int.TryParse(jsonObject.code, out number);
                              // Code 1 means the claim succeeded. The task is marked "2" locally so
                              // reFreshTask stops returning it.
-                             if (Convert.ToInt32(jsonObject.code) == (int)1)
+                             if (code == 1)
                              {
                                  // Same split as everywhere else: 2727 and above live in the
                                  // achievement list.

@@ -83,13 +83,8 @@ public class TurnTableView : BasePop
           if (isOver)
           {
               GetLuckDrawResult _data = JsonConvert.DeserializeObject<GetLuckDrawResult>(data);
-              int n1 = int.Parse(_data.code);
-
-              int a1;
-
-              int.TryParse(_data.code, out a1);
-
-              if (Convert.ToInt32(_data.code) == 1)
+              int code = int.Parse(_data.code);
+              if (code == 1)
               {
 
                   GetLuckDrawResult.Instance.msg = _data.msg;
@@ -190,20 +185,8 @@ public class TurnTableView : BasePop
                 if (isOver)
                 {
                     Basedata _data = JsonConvert.DeserializeObject<Basedata>(data);
-                    int n1 = int.Parse(_data.code);
-
-                    int a1;
-
-                    int.TryParse(_data.code, out a1);
-
-
-
-
-
-
-
-
-                    if (System.Convert.ToInt32(_data.code) == 1)
+                    int code = int.Parse(_data.code);
+                    if (code == 1)
                     {
                         //赋值
                         GetHandBookInfo.Instance.data[int.Parse(id) - 1].count = (int.Parse(GetHandBookInfo.Instance.data[int.Parse(id) - 1].count) + 1) + "";
@@ -285,13 +268,8 @@ public class TurnTableView : BasePop
     if (isOver)
     {
         GetLuckDrawResult _data = JsonConvert.DeserializeObject<GetLuckDrawResult>(data);
-        int n1 = int.Parse(_data.code);
-
-        int a1;
-
-        int.TryParse(_data.code, out a1);
-
-        if (Convert.ToInt32(_data.code) == 1)
+        int code = int.Parse(_data.code);
+        if (code == 1)
         {
 
             GetLuckDrawResult.Instance.msg = _data.msg;

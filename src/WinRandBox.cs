@@ -131,9 +131,8 @@ public class WinRandBox : BasePop
                 {
                     if (!isOver) return;
                     Basedata getCodeData = JsonConvert.DeserializeObject<Basedata>(data);
-                    int errorCode = int.Parse(getCodeData.code);
-                    int.TryParse(getCodeData.code, out int codeInt);
-                    if (Convert.ToInt32(getCodeData.code) == 1)
+                    int code = int.Parse(getCodeData.code);
+                    if (code == 1)
                     {
                         GetUserInfo.Instance.data.coin = (int.Parse(GetUserInfo.Instance.data.coin) + 20) + "";
                         updateContorl.Instance.UpdateUserInfo();
@@ -173,9 +172,8 @@ public class WinRandBox : BasePop
             if (isOver)
             {
                 Basedata getCodeData_2 = JsonConvert.DeserializeObject<Basedata>(data);
-                int errorCode_2 = int.Parse(getCodeData_2.code);
-                int.TryParse(getCodeData_2.code, out int codeInt_2);
-                if (Convert.ToInt32(getCodeData_2.code) == 1)
+                int code = int.Parse(getCodeData_2.code);
+                if (code == 1)
                 {
                     // Count is stored as a string, so it is parsed, incremented and written back.
                     // The doll is marked as collected with status "1", and tasks are refreshed
@@ -204,9 +202,8 @@ public class WinRandBox : BasePop
         {
             if (!isOver) return;
             Basedata getCodeData = JsonConvert.DeserializeObject<Basedata>(data);
-            int errorCode = int.Parse(getCodeData.code);
-            int.TryParse(getCodeData.code, out int codeInt);
-            if (Convert.ToInt32(getCodeData.code) == 1)
+            int code = int.Parse(getCodeData.code);
+            if (code == 1)
             {
                 GetUserInfo.Instance.data.coin = (int.Parse(GetUserInfo.Instance.data.coin) + NetModel.Instance.WatchAddCoin) + "";
                 updateContorl.Instance.UpdateUserInfo();

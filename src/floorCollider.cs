@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -57,9 +56,7 @@ public class floorCollider : MonoBehaviour
                     // int.Parse throws if the code is missing or not numeric, and that ends this
                     // callback.
                     var tempCode = int.Parse(tempData.code);
-                    int tempint;
-                    int.TryParse(tempData.code, out tempint);
-                    if (Convert.ToInt32(tempData.code) == 1)
+                    if (tempCode == 1)
                     {
                         GetActiveTypeInfo.Instance.msg = tempData.msg;
                         GetActiveTypeInfo.Instance.data = tempData.data;
@@ -101,9 +98,7 @@ public class floorCollider : MonoBehaviour
                 if (!isOver) return;
                 var tempData = Newtonsoft.Json.JsonConvert.DeserializeObject<Basedata>(data);
                 var tempCode = int.Parse(tempData.code);
-                int tempint;
-                int.TryParse(tempData.code, out tempint);
-                if (Convert.ToInt32(tempData.code) == 1)
+                if (tempCode == 1)
                 {
                     // The delay lets the toy drop out of view before the +5 tip appears.
                     Invoke("AddCoin",0.9f);
@@ -131,9 +126,7 @@ public class floorCollider : MonoBehaviour
                 {
                     var rb = Newtonsoft.Json.JsonConvert.DeserializeObject<Basedata>(data);
                     var rbCode = int.Parse(rb.code);
-                    int rbint;
-                    int.TryParse(rb.code, out rbint);
-                    if (Convert.ToInt32(rb.code) == 1)
+                    if (rbCode == 1)
                     {
                       
 

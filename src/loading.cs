@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Assets.script.network;
-using System;
 
 /// <summary>
 /// Loading screen that chains the sign-in and data requests, then lets the main scene activate.
@@ -75,9 +74,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetWxTokenInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     GetWxTokenInfo.Instance.msg = temp.msg;
                     GetWxTokenInfo.Instance.userinfo = temp.userinfo;
@@ -109,9 +106,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetUserInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     GetUserInfo.Instance.data = temp.data;
                     GetUserInfo.Instance.code = temp.code;
@@ -150,9 +145,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetSignInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     GetSignInfo.Instance.data = temp.data;
                     GetSignInfo.Instance.code = temp.code;
@@ -197,9 +190,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetSignList>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetSignList.Instance.data = temp.data;
@@ -227,9 +218,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<SeverTimeData>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     SeverTimeData.Instance.data = temp.data;
                     
@@ -249,9 +238,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetHandBookInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     GetHandBookInfo.Instance.data = temp.data;
                     GetHandBookInfo.Instance.code = temp.code;
@@ -272,9 +259,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetDayTaskList>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetDayTaskList.Instance.data = temp.data;
@@ -296,9 +281,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetAchieveTaskList>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetAchieveTaskList.Instance.data = temp.data;
@@ -321,9 +304,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetShareRedInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
 
                     NetModel.Instance.ConnectionTimes++;
@@ -350,9 +331,7 @@ public class loading : MonoBehaviour
 
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetRedBalanceJson>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
 
                     GetRedBalanceJson.Instance.data = temp.data;
@@ -392,9 +371,7 @@ public class loading : MonoBehaviour
             {
                 var temp = Newtonsoft.Json.JsonConvert.DeserializeObject<GetLuckyDrawListInfo>(data);
                 var tempCode = int.Parse(temp.code);
-                int tempint;
-                int.TryParse(temp.code, out tempint);
-                if (Convert.ToInt32(temp.code) == 1)
+                if (tempCode == 1)
                 {
                     GetLuckyDrawListInfo.Instance.data = temp.data;
                     GetLuckyDrawListInfo.Instance.code = temp.code;

@@ -43,9 +43,7 @@ public class mainUI : MonoBehaviour
                 // Every handler in this class treats the string code "1" as success. Anything else
                 // only writes a log line and leaves the shared singleton unchanged.
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     // ConnectionTimes counts successful responses across the whole loading flow.
                     // User info, sign list, handbook, day tasks, achievements and balance each add
@@ -198,9 +196,7 @@ public class mainUI : MonoBehaviour
                 GetWxTokenInfo serverdata = JsonConvert.DeserializeObject<GetWxTokenInfo>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     GetWxTokenInfo.Instance.msg = serverdata.msg;
                     GetWxTokenInfo.Instance.userinfo = serverdata.userinfo;
@@ -234,9 +230,7 @@ public class mainUI : MonoBehaviour
                 GetSignInfo serverdata = JsonConvert.DeserializeObject<GetSignInfo>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     GetSignInfo.Instance.data = serverdata.data;
                     GetSignInfo.Instance.code = serverdata.code;
@@ -285,9 +279,7 @@ public class mainUI : MonoBehaviour
                 GetSignList serverdata = JsonConvert.DeserializeObject<GetSignList>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetSignList.Instance.data = serverdata.data;
@@ -340,9 +332,7 @@ public class mainUI : MonoBehaviour
                 SeverTimeData serverdata = JsonConvert.DeserializeObject<SeverTimeData>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     SeverTimeData.Instance.data = serverdata.data;
                     
@@ -366,9 +356,7 @@ public class mainUI : MonoBehaviour
                 GetHandBookInfo serverdata = JsonConvert.DeserializeObject<GetHandBookInfo>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     GetHandBookInfo.Instance.data = serverdata.data;
                     GetHandBookInfo.Instance.code = serverdata.code;
@@ -395,9 +383,7 @@ public class mainUI : MonoBehaviour
                 GetDayTaskList serverdata = JsonConvert.DeserializeObject<GetDayTaskList>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetDayTaskList.Instance.data = serverdata.data;
@@ -423,9 +409,7 @@ public class mainUI : MonoBehaviour
                 GetAchieveTaskList serverdata = JsonConvert.DeserializeObject<GetAchieveTaskList>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     NetModel.Instance.ConnectionTimes++;
                     GetAchieveTaskList.Instance.data = serverdata.data;
@@ -450,9 +434,7 @@ public class mainUI : MonoBehaviour
                 GetShareRedInfo serverdata = JsonConvert.DeserializeObject<GetShareRedInfo>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
 
                     GetShareRedInfo.Instance.data = serverdata.data;
@@ -483,9 +465,7 @@ public class mainUI : MonoBehaviour
                 GetRedBalanceJson serverdata = JsonConvert.DeserializeObject<GetRedBalanceJson>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
 
                     GetRedBalanceJson.Instance.data = serverdata.data;
@@ -523,9 +503,7 @@ public class mainUI : MonoBehaviour
                 GetLuckyDrawListInfo serverdata = JsonConvert.DeserializeObject<GetLuckyDrawListInfo>(data);
 
                 int code = int.Parse(serverdata.code);
-                int resultcon;
-                int.TryParse(serverdata.code, out resultcon);
-                if (System.Convert.ToInt32(serverdata.code) == 1)
+                if (code == 1)
                 {
                     GetLuckyDrawListInfo.Instance.data = serverdata.data;
                     GetLuckyDrawListInfo.Instance.code = serverdata.code;
