@@ -76,7 +76,7 @@ public class HandBookView : BasePop
             if (i<20)
             {
                 // i / 5 is integer division, so i = 17 gives the path item_4/imgbg_3.
-                double a = Math.Ceiling((double)(i / 5))+1;
+                int a = i / 5 + 1;
                 int b = (i % 5)+1;
                 Debug.Log("item_" + a + "/imgbg_" + b+ "/img_ani");
                 Debug.Log(i+1);
@@ -103,7 +103,7 @@ public class HandBookView : BasePop
             {
                 // The second page restarts at item_1: i = 20 gives 4 - 3 = 1, and i = 39 gives
                 // item_4/imgbg_5.
-                double a = Math.Ceiling((double)(i / 5))-3;
+                int a = i / 5 - 3;
                 int b = (i % 5) + 1;
                 Debug.Log("item_" + a + "/imgbg_" + b + "/img_ani");
                 Debug.Log(i + 1);
@@ -154,13 +154,11 @@ public class HandBookView : BasePop
 
         if (GetHandBookInfo.Instance.data[id-1].red_status == "1" ||NetModel.Instance.IsHideRed)
         {
-            double a = Math.Ceiling((double)((id-1) / 5));
-            showBoxToy((int)a, id - 1);
+            showBoxToy((id - 1) / 5, id - 1);
         }
         else
         {
-            double a = Math.Ceiling((double)((id-1) / 5));
-            showBoxToy((int)a, id - 1);
+            showBoxToy((id - 1) / 5, id - 1);
 
             // Sends the one-based id. Only code 1 marks the envelope as taken and opens the
             // envelope window, so a failed request leaves it claimable on the next click.

@@ -41,8 +41,8 @@ public class PropView : BasePop
         {
             //显示第一种样式
             Transform t = transform.Find("img_tit");
-            (t.GetComponent<Image>() as Image).sprite = img_sp[0];
-            (transform.Find("txt_dec").GetComponent<Text>() as Text).text = "有了这个，没有东西能逃离我的掌心";
+            t.GetComponent<Image>().sprite = img_sp[0];
+            transform.Find("txt_dec").GetComponent<Text>().text = "有了这个，没有东西能逃离我的掌心";
             transform.Find("btn_use").gameObject.SetActive(true);
             transform.Find("btn_getDouble").gameObject.SetActive(false);
         }
@@ -52,8 +52,8 @@ public class PropView : BasePop
             transform.Find("btn_use").gameObject.SetActive(false);
             transform.Find("btn_getDouble").gameObject.SetActive(true);
             Transform t = transform.Find("img_tit");
-            (t.GetComponent<Image>() as Image).sprite = img_sp[1];
-            (transform.Find("txt_dec").GetComponent<Text>() as Text).text = "厉害吧，还能再用一次，强烈推荐！";
+            t.GetComponent<Image>().sprite = img_sp[1];
+            transform.Find("txt_dec").GetComponent<Text>().text = "厉害吧，还能再用一次，强烈推荐！";
         }
     }
 

@@ -1,7 +1,6 @@
 using Assets.script.network;
 using DG.Tweening;
 using Newtonsoft.Json;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -155,7 +154,7 @@ public class mainUI : MonoBehaviour
             // The int overload of Random.Range excludes the upper bound, so index is in the range
             // 0 to 38.
             int index = UnityEngine.Random.Range(0, 39);
-            GameObject toy = (GameObject)Instantiate(getToyPrefabById(index), toyspos, Quaternion.identity);
+            GameObject toy = Instantiate(getToyPrefabById(index), toyspos, Quaternion.identity);
            toy c = toy.GetComponent<toy>();
            // The same index is passed to the toy, so the prefab and the toy's id stay matched.
            c.init(index,1);
@@ -170,16 +169,15 @@ public class mainUI : MonoBehaviour
 
     }
     /// <summary>
-    /// index / 5 is integer division and happens before Ceiling, so Ceiling has no effect. For
-    /// example, 0 to 4 maps to 0, 37 maps to 7, and 39 maps to 7. Ids from 40 upward use slot 8,
-    /// except 102, which uses slot 9. prefabToy needs at least 10 entries.
+    /// index / 5 is integer division. For example, 0 to 4 maps to 0, 37 maps to 7, and 39 maps to
+    /// 7. Ids from 40 upward use slot 8, except 102, which uses slot 9. prefabToy needs at least 10
+    /// entries.
     /// </summary>
     public GameObject getToyPrefabById(int index)
     {
         if (index < 40)
         {
-            double num = Math.Ceiling((double)(index / 5));
-            return prefabToy[(int)num];
+            return prefabToy[index / 5];
         }
         else if (index == 102)
         {
