@@ -19,7 +19,7 @@ public class A_Task_list
 /// <summary>
 /// Achievement data, made up of the task list plus an index field kept as a string.
 /// </summary>
-public class GATL_Data
+public class GetAchieveTaskList_Data
 {
     public List<A_Task_list> task_list { get; set; }
     public string index { get; set; }
@@ -47,5 +47,5 @@ public class GetAchieveTaskList
 
     public string code { get; set; }
     public string msg { get; set; }
-    public GATL_Data data { get; set; }
+    public GetAchieveTaskList_Data data { get; set; }
 }

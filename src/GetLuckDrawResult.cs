@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One lucky-draw result. item_type follows the values listed in the comment beside it.
 /// </summary>
-public class GLDR_Data
+public class GetLuckDrawResult_Data
 {
     public string id { get; set; }
     public string item_type { get; set; }//1巨型 2护盾  3加数量  2不加数量
@@ -33,5 +33,5 @@ public class GetLuckDrawResult
 
     public string code { get; set; }
     public string msg { get; set; }
-    public GLDR_Data data { get; set; }
+    public GetLuckDrawResult_Data data { get; set; }
 }

@@ -122,7 +122,7 @@ namespace GameServer
                 case "dayTaskList":
                     return new GetDayTaskList { code = "1", msg = "ok", data = a.DayTasks };
                 case "achieveTaskList":
-                    return new GetAchieveTaskList { code = "1", msg = "ok", data = new GATL_Data { task_list = a.Achievements, index = "0" } };
+                    return new GetAchieveTaskList { code = "1", msg = "ok", data = new GetAchieveTaskList_Data { task_list = a.Achievements, index = "0" } };
                 case "shareRedInfo":
                     return new GetShareRedInfo
                     {
@@ -151,7 +151,7 @@ namespace GameServer
                     if (a.LeftTimes <= 0) return Fail("抽奖次数已用完");
                     a.LeftTimes--;
                     string slot = Slots[a.Draws++ % Slots.Length];
-                    return new GetLuckDrawResult { code = "1", msg = "ok", data = new GLDR_Data { id = a.Draws + "", item_type = slot, num = Prize(slot) } };
+                    return new GetLuckDrawResult { code = "1", msg = "ok", data = new GetLuckDrawResult_Data { id = a.Draws + "", item_type = slot, num = Prize(slot) } };
                 case "activeType":
                     return new GetActiveTypeInfo { code = "1", msg = "ok", data = new GetActiveTypeInfoData { type = a.Landings++ % 5 + 1 + "" } };
                 case "updateUserInfo":
