@@ -137,11 +137,11 @@ public class HandBookView : BasePop
     /// </summary>
     private void showBoxToy(int intNum, int id)
     {
-        GameObject cot = GameObject.Instantiate(prefabWa[intNum]);
-        cot.GetComponent<toy>().init(id);
-        cot.gameObject.GetComponent<Rigidbody>().isKinematic = true;
-        cot.gameObject.transform.SetPositionAndRotation(posToy.transform.position, posToy.transform.rotation);
-        PopControl.Instance.ShowToy(cot.gameObject, GetHandBookInfo.Instance.data[id].name);
+        GameObject wawa = GameObject.Instantiate(prefabWa[intNum]);
+        wawa.GetComponent<toy>().init(id);
+        wawa.gameObject.GetComponent<Rigidbody>().isKinematic = true;
+        wawa.gameObject.transform.SetPositionAndRotation(posToy.transform.position, posToy.transform.rotation);
+        PopControl.Instance.ShowToy(wawa.gameObject, GetHandBookInfo.Instance.data[id].name);
     }
     /// <summary>
     /// id is one-based. The prefab index is (id - 1) / 5, so id 12 uses prefabWa[2]. The doll is

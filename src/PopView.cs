@@ -31,7 +31,7 @@ public class PopView : MonoBehaviour
     //等待弹出窗口列表
     private Stack<WaitWindow> waitWindow = new Stack<WaitWindow>();
 
-    ObjectPool pool11 = new ObjectPool();
+    ObjectPool pool = new ObjectPool();
 
     public void Init()
     {
@@ -41,11 +41,11 @@ public class PopView : MonoBehaviour
         InitPop();
     }
 
-    public void TipFly(string text1)
+    public void TipFly(string text)
     {
-        GameObject tipf = pool11.CreateObject("tip",TipFlyPrefab, TipFlyView.transform.position, Quaternion.identity);
+        GameObject tipf = pool.CreateObject("tip",TipFlyPrefab, TipFlyView.transform.position, Quaternion.identity);
         
-        tipf.transform.Find("Text").GetComponent<Text>().text = text1;
+        tipf.transform.Find("Text").GetComponent<Text>().text = text;
 
         
         tipf.transform.parent = canvas.transform;

@@ -50,15 +50,15 @@ public class SignView : BasePop
 
         for(int i = 0; i < lis.Count; i++)
         {
-            Transform day1 = dayList[i].transform.Find("day_t");
-            Transform day2 = dayList[i].transform.Find("sign_already");
+            Transform todayMark = dayList[i].transform.Find("day_t");
+            Transform signedMark = dayList[i].transform.Find("sign_already");
 
             if (int.Parse(lis[i].state) == 0)
             {
-                day2.gameObject.SetActive(false);
+                signedMark.gameObject.SetActive(false);
                 if (day == lis[i].day)
                 {
-                    day1.gameObject.SetActive(true);
+                    todayMark.gameObject.SetActive(true);
                 }
             }
             else if (int.Parse(lis[i].state) == 1)
@@ -68,7 +68,7 @@ public class SignView : BasePop
                     transform.Find("btn_sign").gameObject.GetComponent<Button>().interactable=false;
                 }
                 
-                day2.gameObject.SetActive(true);
+                signedMark.gameObject.SetActive(true);
             }
         }
         

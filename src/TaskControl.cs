@@ -56,8 +56,8 @@ public class TaskControl
     /// Holds the ids from the last reFreshTask call. ShowTaskAnimate and ShowTaskReward read it, so
     /// reFreshTask must run first.
     /// </summary>
-    private List<string> strG;
-    private int Index;
+    private List<string> taskIds;
+    private int taskCount;
 
     /// <summary>
     /// Collects ids that are complete and not yet claimed (status other than "2"), in dictionary
@@ -74,8 +74,8 @@ public class TaskControl
             }
          
         }
-        strG = strArray;
-        Index = strArray.Count;
+        taskIds = strArray;
+        taskCount = strArray.Count;
         return strArray;
     }
 
@@ -87,15 +87,15 @@ public class TaskControl
         taskView = task;
     }
     /// <summary>
-    /// Needs at least one id in strG, otherwise strG[0] throws. From(true) makes the node slide in
-    /// from 338 units left of where it stands, over 1.4 s. When it arrives the node is hidden and
-    /// the reward windows open.
+    /// Needs at least one id in taskIds, otherwise taskIds[0] throws. From(true) makes the node
+    /// slide in from 338 units left of where it stands, over 1.4 s. When it arrives the node is
+    /// hidden and the reward windows open.
     /// </summary>
     public void ShowTaskAnimate()
     {
      
             taskView.taskNode.SetActive(true);
-            List<string> listReward = GetRewardByTaskId(strG[0]);
+            List<string> listReward = GetRewardByTaskId(taskIds[0]);
             // Index 2 is the detail text from GetRewardByTaskId.
             taskView.taskNode.transform.Find("task_title").GetComponent<Text>().text = listReward[2];
             taskView.taskNode.transform.DOMove(new Vector3(-338, 0f, 0f), 1.4f).SetEase(Ease.OutExpo)
@@ -115,12 +115,12 @@ public class TaskControl
     /// </summary>
     public void ShowTaskReward()
     {
-        for (int i = 0; i < strG.Count; i++)
+        for (int i = 0; i < taskIds.Count; i++)
         {
-            List<string> listReward = GetRewardByTaskId(strG[i]);
+            List<string> listReward = GetRewardByTaskId(taskIds[i]);
             // Copied into a local because the for variable is shared across iterations. Without
             // the copy, the server callback would see the final index instead of this task's id.
-            string strG3 = strG[i];
+            string taskId = taskIds[i];
             switch (listReward[0] )
             {
                 case "coin":
@@ -132,7 +132,7 @@ public class TaskControl
                 case "2":
                     PopControl.Instance.ShowWindowByName(PopModel.WinRedPak, new System.Action[]
                     {new System.Action(() => {
-                         NetControl.Instance.DoGetDayTaskReward(strG3, true, (bool isOver, string data) =>
+                         NetControl.Instance.DoGetDayTaskReward(taskId, true, (bool isOver, string data) =>
                          {
                          if (isOver)
                          {
@@ -145,11 +145,11 @@ public class TaskControl
                              {
                                  // Same split as everywhere else: 2727 and above live in the
                                  // achievement list.
-                                 if (int.Parse(strG3) >=2727)
+                                 if (int.Parse(taskId) >=2727)
                                  {
                                      for (int j = 0; j < GetAchieveTaskList.Instance.data.task_list.Count; j++)
                                      {
-                                         if (GetAchieveTaskList.Instance.data.task_list[j].id == strG3)
+                                         if (GetAchieveTaskList.Instance.data.task_list[j].id == taskId)
                                          {
                                              GetAchieveTaskList.Instance.data.task_list[j].status = "2";
                                          }
@@ -159,7 +159,7 @@ public class TaskControl
                                  {
                                      for (int j = 0; j < GetDayTaskList.Instance.data.Count; j++)
                                      {
-                                         if (GetDayTaskList.Instance.data[j].id == strG3)
+                                         if (GetDayTaskList.Instance.data[j].id == taskId)
                                          {
                                              GetDayTaskList.Instance.data[j].status = "2";
                                          }

@@ -107,9 +107,9 @@ public class TurnTableView : BasePop
 
                   TurnIndex = 7 - index2;
 
-                  Sequence quence = DOTween.Sequence();
-                  quence.Append(img_pos.transform.DORotate(new Vector3(0, 0, -20), 0.15f).SetEase(Ease.InOutQuad));
-                  quence.SetLoops(-1, LoopType.Yoyo);
+                  Sequence sequence = DOTween.Sequence();
+                  sequence.Append(img_pos.transform.DORotate(new Vector3(0, 0, -20), 0.15f).SetEase(Ease.InOutQuad));
+                  sequence.SetLoops(-1, LoopType.Yoyo);
 
 
                   //音效
@@ -121,7 +121,7 @@ public class TurnTableView : BasePop
 
 
                       img_pos.transform.localEulerAngles = new Vector3(0, 0, 0);
-                      quence.Kill();
+                      sequence.Kill();
 
 
                       //第二次
@@ -287,9 +287,9 @@ public class TurnTableView : BasePop
                 index2 = arr1.ToList().IndexOf(GetLuckDrawResult.Instance.data.item_type);
             }
 
-            Sequence quence = DOTween.Sequence();
-            quence.Append(img_pos.transform.DORotate(new Vector3(0, 0, -20), 0.15f).SetEase(Ease.InOutQuad));
-            quence.SetLoops(-1, LoopType.Yoyo);
+            Sequence sequence = DOTween.Sequence();
+            sequence.Append(img_pos.transform.DORotate(new Vector3(0, 0, -20), 0.15f).SetEase(Ease.InOutQuad));
+            sequence.SetLoops(-1, LoopType.Yoyo);
 
 
             //音效
@@ -305,7 +305,7 @@ public class TurnTableView : BasePop
 
 
                 img_pos.transform.localEulerAngles = new Vector3(0, 0, 0);
-                quence.Kill();
+                sequence.Kill();
                 ChangeCanTouch();
 
                 CloseWin();

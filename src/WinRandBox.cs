@@ -95,25 +95,25 @@ public class WinRandBox : BasePop
             case 1:
                 //显示白小白
 
-                int[] ya = new[] { 1, 6, 11, 16, 21, 26, 31, 36 };
-                showBoxToy(s, ya[s]);
+                int[] white = new[] { 1, 6, 11, 16, 21, 26, 31, 36 };
+                showBoxToy(s, white[s]);
                 break;
             case 2:
                 //显示蓝小蓝
-                int[] la = new[] { 2, 7, 12, 17, 22, 27, 32, 37 };
-                showBoxToy(s, la[s]);
+                int[] blue = new[] { 2, 7, 12, 17, 22, 27, 32, 37 };
+                showBoxToy(s, blue[s]);
                 break;
 
             case 3:
                 //显示黄小黄
-                int[] lan = new[] { 3, 8, 13, 18, 23, 28, 33, 38 };
-                showBoxToy(s, lan[s]);
+                int[] yellow = new[] { 3, 8, 13, 18, 23, 28, 33, 38 };
+                showBoxToy(s, yellow[s]);
                 break;
 
             case 4:
                 //显示紫小紫
-                int[] huang = new[] { 4, 9, 14, 19, 24, 29, 34, 39 };
-                showBoxToy(s, huang[s]);
+                int[] purple = new[] { 4, 9, 14, 19, 24, 29, 34, 39 };
+                showBoxToy(s, purple[s]);
                 break;
 
             case 5:

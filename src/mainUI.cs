@@ -144,13 +144,13 @@ public class mainUI : MonoBehaviour
     /// </summary>
     public void AddToysToSence(int num)
     {
-        float beginx =0;
+        float y =0;
         for (int i = 0; i < num; i++)
         {
-            float beginy = 0;
-            beginx += 2;
-            float spacex = 2;
-            Vector3 toyspos = new Vector3(beginy, beginx, spacex);
+            float x = 0;
+            y += 2;
+            float z = 2;
+            Vector3 toyspos = new Vector3(x, y, z);
             // The int overload of Random.Range excludes the upper bound, so index is in the range
             // 0 to 38.
             int index = UnityEngine.Random.Range(0, 39);
