@@ -96,16 +96,16 @@ public class TurnTableView : BasePop
                   //item_type影响指针位置
                   string[] arr1 = { "coin", "red", "rare_doll", "red", "coin", "red", "epic_doll", "red" };
 
-                  int index2 = 0;
+                  int index = 0;
                   if (arr1.Contains(GetLuckDrawResult.Instance.data.item_type))
                   {
-                      index2 = arr1.ToList().IndexOf(GetLuckDrawResult.Instance.data.item_type);
+                      index = arr1.ToList().IndexOf(GetLuckDrawResult.Instance.data.item_type);
                   }
 
 
                   Debug.Log("-------456654456-----" + GetLuckDrawResult.Instance.data.item_type);
 
-                  TurnIndex = 7 - index2;
+                  TurnIndex = 7 - index;
 
                   Sequence sequence = DOTween.Sequence();
                   sequence.Append(img_pos.transform.DORotate(new Vector3(0, 0, -20), 0.15f).SetEase(Ease.InOutQuad));
@@ -114,7 +114,7 @@ public class TurnTableView : BasePop
 
                   //音效
                   AudioController.Instance.PlayAudioByName(AudioTags.spinWheel, 1f);
-                  img_turn.transform.DORotate(new Vector3(0, 0, 22.5f + index2 * 45 + 360 * 5), 4.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() =>
+                  img_turn.transform.DORotate(new Vector3(0, 0, 22.5f + index * 45 + 360 * 5), 4.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() =>
                   {
 
                       ChangeCanTouch();
@@ -281,10 +281,10 @@ public class TurnTableView : BasePop
             //item_type影响指针位置
             string[] arr1 = { "coin", "red", "rare_doll", "red", "coin", "red", "epic_doll", "red" };
 
-            int index2 = 0;
+            int index = 0;
             if (arr1.Contains(GetLuckDrawResult.Instance.data.item_type))
             {
-                index2 = arr1.ToList().IndexOf(GetLuckDrawResult.Instance.data.item_type);
+                index = arr1.ToList().IndexOf(GetLuckDrawResult.Instance.data.item_type);
             }
 
             Sequence sequence = DOTween.Sequence();
@@ -298,7 +298,7 @@ public class TurnTableView : BasePop
             Debug.Log("-------456654456-----" + GetLuckDrawResult.Instance.data.item_type);
 
 
-            img_turn.transform.DORotate(new Vector3(0, 0, 22.5f + index2 * 45 + 360 * 5), 4.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() =>
+            img_turn.transform.DORotate(new Vector3(0, 0, 22.5f + index * 45 + 360 * 5), 4.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() =>
             {
 
 

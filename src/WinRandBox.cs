@@ -171,8 +171,8 @@ public class WinRandBox : BasePop
             // The response is read only when isOver is true.
             if (isOver)
             {
-                Basedata getCodeData_2 = JsonConvert.DeserializeObject<Basedata>(data);
-                int code = int.Parse(getCodeData_2.code);
+                Basedata getCodeData = JsonConvert.DeserializeObject<Basedata>(data);
+                int code = int.Parse(getCodeData.code);
                 if (code == 1)
                 {
                     // Count is stored as a string, so it is parsed, incremented and written back.
